@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using BRARIVEL.FaceGuess.Systems;
 using UnityEngine;
 using UnityEngine.UI;
@@ -17,6 +18,12 @@ namespace BRARIVEL.FaceGuess.Presentation
 
         [SerializeField]
         private Text _rankLabel;
+
+        [SerializeField]
+        private List<StatsColumn> _dailyBestsColumns = new List<StatsColumn>();
+
+        [SerializeField]
+        private List<StatsColumn> _lastResultsColumns = new List<StatsColumn>();
 
         private void OnEnable()
         {
@@ -45,6 +52,28 @@ namespace BRARIVEL.FaceGuess.Presentation
                 // Resizes the icon to the new sprite's own pixel size.
                 _rankIcon.SetNativeSize();
                 _rankLabel.text = Localization.Instance.GetText(rank.name);
+            }
+
+            FillColumns(_dailyBestsColumns, GameController.Instance.dailyBests);
+            FillColumns(_lastResultsColumns, GameController.Instance.lastResults);
+        }
+
+        private void FillColumns(List<StatsColumn> columns, List<int> values)
+        {
+            // The latest values fill the last columns; columns before them show 0.
+            var shown = new int[columns.Count];
+            var largest = 0;
+            for (var i = 0; i < shown.Length; i++)
+            {
+                var index = values.Count - shown.Length + i;
+                shown[i] = index >= 0 ? values[index] : 0;
+                largest = Mathf.Max(largest, shown[i]);
+            }
+
+            for (var i = 0; i < shown.Length; i++)
+            {
+                columns[i].label.text = shown[i].ToString();
+                columns[i].columnn.fillAmount = largest > 0 ? (float)shown[i] / largest : 0f;
             }
         }
     }

@@ -94,7 +94,7 @@ namespace BRARIVEL.FaceGuess.Systems
 			viewSwitcher.OnViewChanging += (string newView) =>
 				{
 
-					if (newView == "Menu" || newView == "Theme" || newView == "Unlocked Faces")
+					if (newView == "Menu" || newView == "Themes" || newView == "Unlocked Faces")
 					{
 
 						// Menu music restarts only when nothing plays or the gameplay track plays,
@@ -112,12 +112,12 @@ namespace BRARIVEL.FaceGuess.Systems
 
 				};
 
-			ExperienceCheck();
-
 			unlockedHeroes = gameData.UnlockedHeroes;
 			unlockedThemes = gameData.UnlockedThemes;
 			dailyBests = gameData.DailyBests;
 			lastResults = gameData.LastResults;
+
+			ExperienceCheck();
 
 		}
 

@@ -1,0 +1,13 @@
+// The game's start: builds the scene and runs the player on typed lines from standard input.
+using System;
+using UnityEngine;
+
+public static class Program
+{
+    public static void Main()
+    {
+        Player.Reset(Application.persistentDataPath);
+        Scene.Build();
+        Player.Run(Console.In);
+    }
+}

@@ -1,0 +1,36 @@
+using BRARIVEL.FaceGuess.Systems;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace BRARIVEL.FaceGuess.Presentation
+{
+    public class GameBackground : MonoBehaviour
+    {
+        private Image _image;
+
+        private Image Target
+        {
+            get
+            {
+                if (_image == null)
+                {
+                    _image = GetComponent<Image>();
+                }
+
+                return _image;
+            }
+        }
+
+        private void Start()
+        {
+            UpdateBackground(-1);
+        }
+
+        public void UpdateBackground(int index)
+        {
+            // A negative index uses the saved selected theme.
+            var idx = index < 0 ? GameController.Instance.gameData.SelectedTheme : index;
+            Target.sprite = GameController.Instance.themesDatabase.themes[idx].background;
+        }
+    }
+}

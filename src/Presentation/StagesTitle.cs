@@ -1,0 +1,40 @@
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace BRARIVEL.FaceGuess.Presentation
+{
+    public class StagesTitle : MonoBehaviour
+    {
+        private Text _text;
+
+        private Text Label
+        {
+            get
+            {
+                if (_text == null)
+                {
+                    _text = GetComponent<Text>();
+                }
+
+                return _text;
+            }
+        }
+
+        public void SetTitle(string title, bool animate = true)
+        {
+            if (!animate)
+            {
+                Label.text = title;
+                return;
+            }
+
+            // A flip: the text changes while the title is scaled to 0 on x.
+            transform.DOScaleX(0f, 0.15f).OnComplete(() =>
+            {
+                Label.text = title;
+                transform.DOScaleX(1f, 0.15f);
+            });
+        }
+    }
+}

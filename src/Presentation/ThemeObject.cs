@@ -1,0 +1,10 @@
+namespace BRARIVEL.FaceGuess.Presentation
+{
+    public enum ThemeObject
+    {
+        Button,
+        ButtonLabel,
+        Notification,
+        PayButton
+    }
+}

@@ -1,0 +1,9 @@
+namespace BRARIVEL.FaceGuess.Systems
+{
+    public enum Gender
+    {
+        Male,
+        Female,
+        Unisex
+    }
+}
