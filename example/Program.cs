@@ -8,6 +8,9 @@ public static class Program
     {
         Player.Reset(Application.persistentDataPath);
         Scene.Build();
+        // The game loads for a moment before the first typed line.
+        Player.Start();
+        Player.Wait(1f);
         Player.Run(Console.In);
     }
 }

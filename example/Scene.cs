@@ -106,7 +106,7 @@ public static class Scene
                 payButtonColor = Tint(i + 9), heroBackground = Tint(i + 2),
             });
         }
-        int[] points = { 0, 4, 12, 24, 40, 60 };
+        int[] points = { 0, 5, 12, 24, 40, 60 };
         for (var i = 0; i < points.Length; i++)
         {
             ranks.ranks.Add(new Rank { name = "rank_" + i, pointsToUnlock = points[i], sprite = new Sprite("rank " + i), spriteWithBorder = new Sprite("rank " + i + " border") });

@@ -81,7 +81,7 @@ public class JobTests : GameTest
     public void ReachingARankShowsRankUpFirst()
     {
         Start();
-        Game(4);
+        Game(5);
         Assert.True(Shows("RankUp"));
         Assert.Equal("Observer", TextOf("Rank Name"));
         Tap("Continue");
@@ -108,6 +108,15 @@ public class JobTests : GameTest
         Gc.ExperienceCheck();
         Assert.Equal(diamonds + 200, Data.Diamonds);
         Assert.Equal("+200", TextOf("Reward Diamonds"));
+    }
+
+    [Fact]
+    public void LevelUpPendingAtStartGivesTheNextFace()
+    {
+        SetPrefs(("Exp", 100));
+        Start();
+        Assert.Equal("hero 10 body", SpriteOf(Child("Reward Face", "Body")));
+        Assert.Equal((11, 11), (Gc.unlockedHeroes.Count, Data.ForceFace));
     }
 
     [Fact]

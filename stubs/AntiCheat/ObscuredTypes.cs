@@ -16,7 +16,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
     {
         private bool _value;
         public static implicit operator ObscuredBool(bool v) => new ObscuredBool { _value = v };
-        public static implicit operator bool(ObscuredBool v) => v._value;
         public override string ToString() => _value.ToString();
     }
 

@@ -6,7 +6,7 @@ using UnityEngine;
 public static class AppLovin
 {
     const int AdFrames = 120;
-    static bool _initialized, _bannerShown;
+    static bool _initialized;
     static string _listener;
     static readonly HashSet<string> _interstitials = new HashSet<string>(), _rewarded = new HashSet<string>();
     static string _showing; // the event sent when the showing ad ends, or null
@@ -17,7 +17,7 @@ public static class AppLovin
         Player.FrameUpdate += Step;
         Player.Resetting += () =>
         {
-            _initialized = _bannerShown = false;
+            _initialized = false;
             _listener = _showing = null;
             _interstitials.Clear();
             _rewarded.Clear();
@@ -28,8 +28,8 @@ public static class AppLovin
     public static void InitializeSdk() { _initialized = true; Debug.Log("AppLovin: SDK initialized"); }
     public static void SetUnityAdListener(string gameObjectName) => _listener = gameObjectName;
 
-    public static void ShowAd(float x, float y) { _bannerShown = true; Debug.Log("AppLovin: banner shown"); }
-    public static void HideAd() { _bannerShown = false; Debug.Log("AppLovin: banner hidden"); }
+    public static void ShowAd(float x, float y) => Debug.Log("AppLovin: banner shown");
+    public static void HideAd() => Debug.Log("AppLovin: banner hidden");
 
     public static void PreloadInterstitial(string zoneId) { if (_initialized) _interstitials.Add(zoneId); }
     public static bool HasPreloadedInterstitial(string zoneId) => _interstitials.Contains(zoneId);

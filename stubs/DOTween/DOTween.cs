@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-    public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic, InBack, OutBack }
+    public enum Ease { Unset }
 
     public delegate void TweenCallback();
 
@@ -94,25 +94,7 @@ namespace DG.Tweening
             }
         }
 
-        static float Eval(Ease e, float p)
-        {
-            const float s = 1.70158f, h = MathF.PI / 2f;
-            float q = 1f - p;
-            switch (e)
-            {
-                case Ease.Linear: return p;
-                case Ease.InSine: return 1f - MathF.Cos(p * h);
-                case Ease.OutSine: return MathF.Sin(p * h);
-                case Ease.InOutSine: return (1f - MathF.Cos(p * MathF.PI)) / 2f;
-                case Ease.InQuad: return p * p;
-                case Ease.InOutQuad: return p < .5f ? 2f * p * p : 1f - 2f * q * q;
-                case Ease.InCubic: return p * p * p;
-                case Ease.OutCubic: return 1f - q * q * q;
-                case Ease.InOutCubic: return p < .5f ? 4f * p * p * p : 1f - 4f * q * q * q;
-                case Ease.InBack: return p * p * ((s + 1f) * p - s);
-                case Ease.OutBack: return 1f - q * q * ((s + 1f) * q - s);
-                default: return 1f - q * q; // Unset and OutQuad, the library's default
-            }
-        }
+        // Unset eases as the library's default, OutQuad.
+        static float Eval(Ease e, float p) => 1f - (1f - p) * (1f - p);
     }
 }

@@ -18,9 +18,9 @@ public static class NPBinding
 
 namespace VoxelBusters.NativePlugins
 {
-    public enum eNotificationRepeatInterval { NONE, MINUTE, HOUR, DAY, WEEK, MONTH, YEAR }
+    public enum eNotificationRepeatInterval { DAY }
 
-    [Flags] public enum NotificationType { None = 0, Badge = 1, Sound = 2, Alert = 4 }
+    [Flags] public enum NotificationType { Alert = 4 }
 
     public class CrossPlatformNotification
     {
@@ -58,7 +58,6 @@ namespace VoxelBusters.NativePlugins
     public class NotificationService
     {
         private readonly List<CrossPlatformNotification> _scheduled = new List<CrossPlatformNotification>();
-        public IReadOnlyList<CrossPlatformNotification> Scheduled => _scheduled;
 
         public void RegisterNotificationTypes(NotificationType types) => Debug.Log("Notifications: registered " + types);
 

@@ -22,20 +22,13 @@ namespace UnityEngine
             return co;
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine is not null) routine.done = true;
-        }
-
         public void StopAllCoroutines()
         {
             foreach (var co in Player.coroutines) if (ReferenceEquals(co.owner, this)) co.done = true;
         }
     }
 
-    public class YieldInstruction { }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal IEnumerator it;
         internal MonoBehaviour owner;
@@ -45,11 +38,11 @@ namespace UnityEngine
         internal Coroutine inner;               // a coroutine this one waits for
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitForEndOfFrame { }
 }

@@ -32,7 +32,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void LogWarning(object message) => Console.Error.WriteLine(message);
         public static void LogError(object message) => Console.Error.WriteLine(message);
         public static void LogException(Exception exception) => Console.Error.WriteLine(exception);
     }
@@ -69,7 +68,6 @@ namespace UnityEngine
         class Store
         {
             public Dictionary<string, int> ints = new Dictionary<string, int>();
-            public Dictionary<string, float> floats = new Dictionary<string, float>();
             public Dictionary<string, string> strings = new Dictionary<string, string>();
         }
 
@@ -91,19 +89,15 @@ namespace UnityEngine
         internal static void Reload() => store = null;
 
         public static int GetInt(string key, int defaultValue = 0) => S.ints.TryGetValue(key, out var v) ? v : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => S.floats.TryGetValue(key, out var v) ? v : defaultValue;
         public static string GetString(string key, string defaultValue = "") => S.strings.TryGetValue(key, out var v) ? v : defaultValue;
-        public static bool HasKey(string key) => S.ints.ContainsKey(key) || S.floats.ContainsKey(key) || S.strings.ContainsKey(key);
+        public static bool HasKey(string key) => S.ints.ContainsKey(key) || S.strings.ContainsKey(key);
         public static void SetInt(string key, int value) { Drop(key); S.ints[key] = value; Save(); }
-        public static void SetFloat(string key, float value) { Drop(key); S.floats[key] = value; Save(); }
         public static void SetString(string key, string value) { Drop(key); S.strings[key] = value; Save(); }
-        public static void DeleteKey(string key) { Drop(key); Save(); }
         public static void DeleteAll() { store = new Store(); Save(); }
 
         static void Drop(string key)
         {
             S.ints.Remove(key);
-            S.floats.Remove(key);
             S.strings.Remove(key);
         }
 
@@ -121,7 +115,7 @@ namespace UnityEngine
         public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, options);
     }
 
-    public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGB24 = 3 }
 
     // A blank texture: the screen is text, so there are no pixels to read.
     public class Texture2D : Object
@@ -175,8 +169,7 @@ namespace UnityEngine
 
     public enum SystemLanguage
     {
-        Chinese, Czech, Danish, Dutch, English, French, German, Italian, Japanese, Korean,
-        Polish, Portuguese, Russian, Spanish, Swedish, Turkish, Ukrainian, Unknown
+        English, German
     }
 
     [AttributeUsage(AttributeTargets.Field)]

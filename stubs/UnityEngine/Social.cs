@@ -7,7 +7,6 @@ namespace UnityEngine.SocialPlatforms
 {
     public interface ILocalUser
     {
-        bool authenticated { get; }
         void Authenticate(Action<bool> callback);
     }
 
@@ -25,10 +24,8 @@ namespace UnityEngine
     {
         class LocalUser : ILocalUser
         {
-            public bool authenticated { get; set; }
             public void Authenticate(Action<bool> callback)
             {
-                authenticated = true;
                 Debug.Log("Social: signed in");
                 callback?.Invoke(true);
             }
@@ -78,7 +75,6 @@ namespace UnityEngine
         {
             boards.Clear();
             progress.Clear();
-            user.authenticated = false;
         }
     }
 }

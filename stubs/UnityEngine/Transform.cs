@@ -10,7 +10,7 @@ namespace UnityEngine
         internal readonly List<Transform> children = new List<Transform>();
 
         public Vector3 localScale { get; set; } = Vector3.one;
-        public Transform parent { get => p; set => SetParent(value); }
+        public Transform parent => p;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 

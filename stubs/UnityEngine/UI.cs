@@ -44,7 +44,7 @@ namespace UnityEngine.UI
         public class ButtonClickedEvent : Events.UnityEvent { }
 
         // Not serialized: a copy made by Instantiate starts with no listeners.
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
     }
 
     public class GraphicRaycaster : Behaviour { }
