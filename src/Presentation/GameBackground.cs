@@ -6,21 +6,6 @@ namespace BRARIVEL.FaceGuess.Presentation
 {
     public class GameBackground : MonoBehaviour
     {
-        private Image _image;
-
-        private Image Target
-        {
-            get
-            {
-                if (_image == null)
-                {
-                    _image = GetComponent<Image>();
-                }
-
-                return _image;
-            }
-        }
-
         private void Start()
         {
             UpdateBackground(-1);
@@ -30,7 +15,7 @@ namespace BRARIVEL.FaceGuess.Presentation
         {
             // A negative index uses the saved selected theme.
             var idx = index < 0 ? GameController.Instance.gameData.SelectedTheme : index;
-            Target.sprite = GameController.Instance.themesDatabase.themes[idx].background;
+            GetComponent<Image>().sprite = GameController.Instance.themesDatabase.themes[idx].background;
         }
     }
 }

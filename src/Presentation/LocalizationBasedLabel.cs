@@ -9,8 +9,6 @@ namespace BRARIVEL.FaceGuess.Presentation
         [SerializeField]
         private string _id;
 
-        private Text _text;
-
         private void Start()
         {
             UpdateLabel();
@@ -18,13 +16,7 @@ namespace BRARIVEL.FaceGuess.Presentation
 
         public void UpdateLabel()
         {
-            // Labels in views not shown yet are updated too, so the Text is looked up here.
-            if (_text == null)
-            {
-                _text = GetComponent<Text>();
-            }
-
-            _text.text = Localization.Instance.GetText(_id);
+            GetComponent<Text>().text = Localization.Instance.GetText(_id);
         }
     }
 }

@@ -6,33 +6,18 @@ namespace BRARIVEL.FaceGuess.Presentation
 {
     public class StagesTitle : MonoBehaviour
     {
-        private Text _text;
-
-        private Text Label
-        {
-            get
-            {
-                if (_text == null)
-                {
-                    _text = GetComponent<Text>();
-                }
-
-                return _text;
-            }
-        }
-
         public void SetTitle(string title, bool animate = true)
         {
             if (!animate)
             {
-                Label.text = title;
+                GetComponent<Text>().text = title;
                 return;
             }
 
             // A flip: the text changes while the title is scaled to 0 on x.
             transform.DOScaleX(0f, 0.15f).OnComplete(() =>
             {
-                Label.text = title;
+                GetComponent<Text>().text = title;
                 transform.DOScaleX(1f, 0.15f);
             });
         }
