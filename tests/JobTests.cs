@@ -262,8 +262,9 @@ public class JobTests : GameTest
         Start();
         Tap("Share");
         Assert.Contains("Share: \"\" with an image of " + Screen.width + "x" + Screen.height, Log.ToString());
+        Gc.leaderboards.SubmitScore(7);
         Tap("Leaderboards");
-        Assert.Contains("Leaderboards:", Log.ToString());
+        Assert.Contains("Leaderboards:\n  YOUR_TOP_SCORE_LEADERBOARD_ID: 7", Log.ToString());
     }
 
     [Fact]
