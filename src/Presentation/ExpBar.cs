@@ -18,6 +18,11 @@ namespace BRARIVEL.FaceGuess.Presentation
         // Bumped on every new value, so an older fill animation stops.
         private int _version;
 
+        private void OnEnable()
+        {
+            UpdateFace();
+        }
+
         public void SetNewValue(int exp, bool animated = false, Action onComplete = null)
         {
             var target = Mathf.Clamp01(exp / (float)GameController.Instance.gameData.NextLevelExp);

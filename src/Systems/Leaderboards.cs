@@ -96,6 +96,7 @@ namespace BRARIVEL.FaceGuess.Systems
             if (success)
             {
                 Debug.Log("authenticated!");
+                _androidAuthenticated = true;
                 Social.LoadAchievements(ach =>
                 {
                 });

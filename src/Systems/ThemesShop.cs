@@ -123,9 +123,12 @@ namespace BRARIVEL.FaceGuess.Systems
 
 		public void ApplyTheme()
 		{
-			if(_selected >= 0 && GameController.Instance.unlockedThemes.Contains(_selected))
+			if(_selected >= 0)
 			{
-				GameController.Instance.gameData.SelectedTheme = _selected;
+				if(GameController.Instance.unlockedThemes.Contains(_selected))
+				{
+					GameController.Instance.gameData.SelectedTheme = _selected;
+				}
 				GameController.Instance.gameBackground.UpdateBackground(-1);
 			}
 		}
