@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using BRARIVEL.FaceGuess.Common;
 using CodeStage.AntiCheat.ObscuredTypes;
@@ -101,6 +102,10 @@ public class JobTests : GameTest
         Tap("OK");
         WaitFor(() => Shows("Preview Remember"));
         Assert.Equal("hero 10 clothes", SpriteOf(Child("Preview Remember", "Clothes")));
+        Round(0);
+        Tap("No Thanks", 5f);
+        Tap("Home");
+        Assert.Equal("hero 11 head", SpriteOf(Child("Exp Bar", "Face")));
 
         Data.UnlockAllFaces();
         Data.Exp = Data.NextLevelExp;
@@ -142,17 +147,20 @@ public class JobTests : GameTest
         SetPrefs(("Diamonds", 200));
         Start();
         Tap("Themes");
-        var grid = GameObject.Find("Themes Grid").transform;
-        grid.GetChild(3).GetComponent<Button>().onClick.Invoke();
+        Tap("Theme Preview(Clone) #4");
         Tap("Buy");
         Assert.Equal((80, 3), (Data.Diamonds, Data.SelectedTheme));
         Assert.Contains(3, Gc.unlockedThemes);
         Assert.True(Shows("Menu"));
         Tap("Themes");
-        GameObject.Find("Themes Grid").transform.GetChild(4).GetComponent<Button>().onClick.Invoke();
+        Tap("Theme Preview(Clone) #5");
         Tap("Buy");
         Assert.True(Shows("Buy Gems"));
         Assert.Equal(80, Data.Diamonds);
+        Tap("Back");
+        Tap("Theme Preview(Clone) #5");
+        Tap("Home");
+        Assert.Equal(("theme 03 background", 3), (SpriteOf(GameObject.Find("Background")), Data.SelectedTheme));
     }
 
     [Fact]
@@ -265,6 +273,11 @@ public class JobTests : GameTest
         Gc.leaderboards.SubmitScore(7);
         Tap("Leaderboards");
         Assert.Contains("Leaderboards:\n  YOUR_TOP_SCORE_LEADERBOARD_ID: 7", Log.ToString());
+        Player.Run(new StringReader("tap Exit"));
+        var restart = Log.ToString().Length;
+        Player.Reset(Application.persistentDataPath);
+        Start();
+        Assert.Contains("Social: signed in", Log.ToString().Substring(restart));
     }
 
     [Fact]

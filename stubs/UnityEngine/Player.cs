@@ -87,11 +87,15 @@ namespace UnityEngine
             for (int i = 0; i < n && !Quitting; i++) Frame();
         }
 
+        // "NAME #N" taps the N-th shown button of that name, in the order Screen prints them.
         public static bool Tap(string name)
         {
+            int n = 1, mark = name.LastIndexOf(" #");
+            string wanted = mark > 0 && int.TryParse(name.Substring(mark + 2), out n) && n > 0 ? name.Substring(0, mark) : name;
+            if (wanted == name) n = 1;
             foreach (var (g, _) in Shown())
             {
-                if (g.name != name || g.GetComponent<Button>() is not Button b || !EventSystem.Shows(b)) continue;
+                if (g.name != wanted || g.GetComponent<Button>() is not Button b || !EventSystem.Shows(b) || --n > 0) continue;
                 if (EventSystem.Tap(b)) return true;
                 Console.WriteLine("tap " + name + ": dropped, input is blocked");
                 return false;
