@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using BRARIVEL.FaceGuess.Common;
+using BRARIVEL.FaceGuess.Presentation;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -44,6 +46,8 @@ public class JobTests : GameTest
         Start();
         Tap("Play");
         Round(0);
+        Player.Wait(0.5f);
+        Assert.Equal(0f, GameObject.Find("Continue Time Bar").GetComponent<ContinueTimeBar>().time);
         Tap("Pay");
         Assert.Equal(10, Data.Diamonds);
         Round(0);
@@ -58,14 +62,18 @@ public class JobTests : GameTest
     public void GameOverKeepsTheResults()
     {
         Start();
-        Game(3);
+        Tap("Play");
+        Round(3);
+        Tap("No Thanks", 0.1f);
+        Tap("No Thanks", 2f);
         Assert.Equal(2, Data.Diamonds);
         Assert.Equal("3", TextOf("Best Score"));
         Assert.True(Shows("New Record"));
         Assert.Equal(0f, Time.timeScale);
         WaitFor(() => Time.timeScale == 1f);
         Player.Wait(2f);
-        Assert.Contains("Notifications: scheduled", Log.ToString());
+        var fireDate = Regex.Match(Log.ToString(), "Notifications: scheduled .* at (.*), repeat DAY").Groups[1].Value;
+        Assert.True(DateTime.Parse(fireDate) > DateTime.Now.AddHours(23), fireDate);
         Tap("Play Again");
         Round(1);
         Tap("No Thanks", 2f);

@@ -76,12 +76,12 @@ namespace BRARIVEL.FaceGuess.Presentation
         {
             while (true)
             {
-                bool done = false;
+                bool done = true;
                 foreach (var view in _cachedViews)
                 {
-                    if(view.State != View.ViewState.Animating)
+                    if(view.State == View.ViewState.Animating)
                     {
-                        done = true;
+                        done = false;
                         break;
                     }
                 }

@@ -119,11 +119,11 @@ namespace BRARIVEL.FaceGuess.Systems
         {
             get
             {
-                if (_round >= _roundTimes.Count)
+                if (_round > _roundTimes.Count)
                 {
                     return _roundTimes[_roundTimes.Count - 1];
                 }
-                return _roundTimes[_round];
+                return _roundTimes[_round - 1];
             }
         }
 
@@ -131,11 +131,11 @@ namespace BRARIVEL.FaceGuess.Systems
         {
             get
             {
-                if (_round >= _guessTimes.Count)
+                if (_round > _guessTimes.Count)
                 {
                     return _guessTimes[_guessTimes.Count - 1];
                 }
-                return _guessTimes[_round];
+                return _guessTimes[_round - 1];
             }
         }
 
@@ -619,8 +619,11 @@ namespace BRARIVEL.FaceGuess.Systems
 
         public void CloseContinue()
         {
-            GameOver(0.15f);
-            _stepLineRect.DOAnchorPos(new Vector2(0f, -300), .45f);
+            if (_stage == Stage.Continue)
+            {
+                GameOver(0.15f);
+                _stepLineRect.DOAnchorPos(new Vector2(0f, -300), .45f);
+            }
         }
 
         private void Success()
@@ -857,7 +860,8 @@ namespace BRARIVEL.FaceGuess.Systems
                     body = previewHero.body,
                     eyes = previewHero.eyes,
                     mouth = previewHero.mouth,
-                    clothes = previewHero.clothes
+                    clothes = previewHero.clothes,
+                    backgroundColor = previewHero.backgroundColor
                 };
                 GameController.Instance.gameData.ForceFace = 0;
             }

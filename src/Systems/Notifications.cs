@@ -54,7 +54,7 @@ namespace BRARIVEL.FaceGuess.Systems
             NPBinding.NotificationService.RegisterNotificationTypes(NotificationType.Alert);
 
             // Create notification you wish to schedule.
-            CrossPlatformNotification _notification   = CreateNotification(5, eNotificationRepeatInterval.DAY);
+            CrossPlatformNotification _notification   = CreateNotification(24 * 60 * 60, eNotificationRepeatInterval.DAY);
             
             
             // Cancel all already scheduled local notification.

@@ -33,6 +33,7 @@ namespace BRARIVEL.FaceGuess.Systems
             NPBinding.UI.SetPopoverPointAtLastTouchPosition();
 
             NPBinding.Sharing.ShowView(_shareSheet, OnFinishedSharing);
+            Destroy(tex);
         }
         
         private void OnFinishedSharing (eShareResult _result)

@@ -239,7 +239,7 @@ namespace UnityEngine
                         b.StopAllCoroutines();
                     }
                 if (g is not null) { g.transform.Link(null); Mark(g); }
-                else { o.destroyed = true; ((Component)o).go.components.Remove((Component)o); }
+                else { o.destroyed = true; if (o is Component c) c.go.components.Remove(c); }
             }
             if (list.Length == 0) return;
             objects.RemoveAll(x => x.destroyed);
