@@ -21,8 +21,8 @@ namespace BRARIVEL.FaceGuess.Presentation
 
         private void Update()
         {
-            float rands = Mathf.Sin(Time.time * 2f) * 0.1f + 1f;
-            _face.transform.localScale = new Vector3(rands, rands, 1f);
+            float scale = Mathf.Sin(Time.time * 2f) * 0.1f + 1f;
+            _face.transform.localScale = new Vector3(scale, scale, 1f);
         }
     }
 }

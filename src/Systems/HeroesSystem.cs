@@ -195,8 +195,7 @@ namespace BRARIVEL.FaceGuess.Systems
         #endregion
         public Hero GenerateHero()
         {
-            Hero hero = GenerateHero((Gender)(UnityEngine.Random.Range(0,100) >= 50 ? 0 : 1));
-            return hero;
+            return GenerateHero(UnityEngine.Random.Range(0,100) >= 50 ? Gender.Male : Gender.Female);
         }
         
         public Hero GenerateHero(Gender gender)
