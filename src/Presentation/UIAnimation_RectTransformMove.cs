@@ -29,7 +29,7 @@ namespace BRARIVEL.FaceGuess.Presentation
             _target.anchoredPosition = _initPosition - _move;
             _target.DOAnchorPos(_initPosition, duration).SetEase(_easing).OnComplete(() =>
             {
-                State = State = UIAnimationState.Visible;
+                State = UIAnimationState.Visible;
             });
         }
 

@@ -23,7 +23,7 @@ namespace BRARIVEL.FaceGuess.Systems
         public void OpenBuyGemsView()
         {
             if (GameController.Instance.viewSwitcher.CurrentView == "Menu" || GameController.Instance.viewSwitcher.CurrentView == "GameOver"  || GameController.Instance.viewSwitcher.CurrentView == "Themes"
-                || GameController.Instance.viewSwitcher.CurrentView == "Unlocked Faces" || GameController.Instance.viewSwitcher.CurrentView == "Statistics" || GameController.Instance.viewSwitcher.CurrentView == "Ranks" || GameController.Instance.viewSwitcher.CurrentView == "No Ads" | GameController.Instance.viewSwitcher.CurrentView == "Settings")
+                || GameController.Instance.viewSwitcher.CurrentView == "Unlocked Faces" || GameController.Instance.viewSwitcher.CurrentView == "Statistics" || GameController.Instance.viewSwitcher.CurrentView == "Ranks" || GameController.Instance.viewSwitcher.CurrentView == "No Ads" || GameController.Instance.viewSwitcher.CurrentView == "Settings")
             {
                 if(GameController.Instance.purchaser.Initialized())
                 {

@@ -484,13 +484,13 @@ namespace BRARIVEL.FaceGuess.Systems
 		public void WatchAdForDiamonds()
 		{
 
-			adsManager.ShowRewardAd(new AdsNetwork.AdAction(() =>
+			adsManager.ShowRewardAd(() =>
 				{
 					
 					// Diamonds are added only from the reward callback.
 					gameData.Diamonds += 30;
 
-				}), null);
+				}, null);
 
 		}
 

@@ -296,8 +296,7 @@ namespace BRARIVEL.FaceGuess.Systems
                     return l;
                 }
 
-                SystemLanguage language = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), ObscuredPrefs.GetString("Language"));
-                return language;
+                return (SystemLanguage)Enum.Parse(typeof(SystemLanguage), ObscuredPrefs.GetString("Language"));
             }
             set
             {

@@ -670,7 +670,7 @@ namespace BRARIVEL.FaceGuess.Systems
 
             GameController.Instance.leaderboards.SubmitGuessedFaces(GameController.Instance.gameData.FacesGuessed);
 
-            int diamonds = (Mathf.CeilToInt(_score / 2f));
+            int diamonds = Mathf.CeilToInt(_score / 2f);
             GameController.Instance.gameData.Diamonds += diamonds;
             GameController.Instance.gameData.TotalScored += _score;
             GameController.Instance.gameData.GamesPlayed++;
@@ -703,10 +703,7 @@ namespace BRARIVEL.FaceGuess.Systems
         {
             if (current >= target)
             {
-                string ach = string.Empty;
-				
-				ach = _scoreAchievementsKeys[target];
-				
+                string ach = _scoreAchievementsKeys[target];
                 Social.ReportProgress(ach, 100.0f, (bool success) => {
                     if (success)
                     {
